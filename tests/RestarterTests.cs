@@ -27,7 +27,7 @@ public class RestarterTests
     // then stops the program and all it started.
     static string Run(string Folder, string Pattern)
     {
-        ProcessStartInfo Start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Restarter.dll"));
+        ProcessStartInfo Start = new ProcessStartInfo("dotnet", new[] { Path.Combine(AppContext.BaseDirectory, "Restarter.dll") });
         Start.WorkingDirectory = Folder;
         Start.RedirectStandardOutput = true;
         Process Program = Process.Start(Start);
