@@ -35,6 +35,7 @@ class Restarter
             // This blocks until the server exits, and the exit code is ignored, so any kind of
             // stop leads to a restart.
             StartProgram.WaitForExit();
+            StartProgram.Dispose();
             Console.ForegroundColor = ConsoleColor.White;
             Console.Write("[");
             string Date = DateTime.Now.ToString();
@@ -46,7 +47,7 @@ class Restarter
             // Each restart calls this method again, so one stack frame is added per restart.
             StartHolo();
         }
-        catch
+        catch (Exception Error)
         {
             Console.Beep();
             Console.ForegroundColor = ConsoleColor.White;
@@ -54,7 +55,7 @@ class Restarter
             string Date = DateTime.Now.ToString();
             Console.Write(Date + "] ");
             Console.ForegroundColor = ConsoleColor.Yellow;
-            Console.Write("Shoot Emulator n'a pas été trouvé, merci de mettre ce logiciel dans le dossier du serveur !");
+            Console.Write(Error is System.ComponentModel.Win32Exception { NativeErrorCode: 2 } ? "Shoot Emulator n'a pas été trouvé, merci de mettre ce logiciel dans le dossier du serveur !" : Error.Message);
         }
 
         // Only the catch path gets here. This keeps the window open so the message stays visible.
