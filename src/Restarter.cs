@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Diagnostics;
 
 class Restarter
@@ -55,7 +56,8 @@ class Restarter
             string Date = DateTime.Now.ToString();
             Console.Write(Date + "] ");
             Console.ForegroundColor = ConsoleColor.Yellow;
-            Console.Write(Error is System.ComponentModel.Win32Exception { NativeErrorCode: 2 } ? "Shoot Emulator n'a pas été trouvé, merci de mettre ce logiciel dans le dossier du serveur !" : Error.Message);
+            // Error code 2 means the file was not found, on Windows and Linux alike; any other cause is shown as it is.
+            Console.Write(Error is Win32Exception { NativeErrorCode: 2 } ? "Shoot Emulator n'a pas été trouvé, merci de mettre ce logiciel dans le dossier du serveur !" : Error.Message);
         }
 
         // Only the catch path gets here. This keeps the window open so the message stays visible.
